@@ -1,0 +1,132 @@
+using System;
+using EntityStates;
+using R2API;
+using RoR2;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.UIElements.Collections;
+using static UnityEngine.UI.GridLayoutGroup;
+
+namespace ArmorerMod.Survivors.Armorer.SkillStates
+{
+    /// <summary>
+    /// Releases a radius 40 blast that deals no damage and carries the HealPulse damage type. It
+    /// fires only while the shared healPulseActive flag is set.
+    /// </summary>
+    public class HealPulse : BaseSkillState
+    {
+
+        public TeamFilter teamFilter;
+        
+        private GameObject meditateEffect = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC2/Seeker/SeekerMeditateExplosion.prefab").WaitForCompletion();
+        private float NoParry;
+        public static bool healingAchievement = false;
+
+        /// <summary>
+        /// Raised after each pulse so listeners can react. Subscribers must be static, since the
+        /// event is static.
+        /// </summary>
+        public static event Action<HealPulse> onHeal;
+
+
+        public override void OnEnter()
+        {
+            // This local is never used; the pulse radius that takes effect is the 40 set below.
+            float radiusHeal = 400f;
+
+             this.teamFilter = base.characterBody.GetComponent<TeamFilter>();
+            ChildLocator component = GetModelChildLocator();
+            if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+            {
+                GameObject gameObject1 = component.FindChildGameObject("LeftFlame");
+                GameObject gameObject2 = component.FindChildGameObject("RightFlame");
+                // Only the left flame is null-checked, so the right flame child must exist
+                // whenever the left one does.
+                if ((UnityEngine.Object)gameObject1 != (UnityEngine.Object)null)
+                {
+                    gameObject1.SetActive(false);
+                    gameObject2.SetActive(false);
+                }
+
+            }
+
+            base.OnEnter();
+        }
+
+        public static void GiveHealingAchievement()
+        {
+        }
+        public void Fire()
+        {
+            if (isAuthority)
+            {
+                // Clearing the flag before firing makes each activation produce a single pulse.
+                if (ArmorerStaticValues.healPulseActive == true)
+                {
+                    ArmorerStaticValues.healPulseActive = false;
+
+                    BlastAttack blastAttack = new BlastAttack
+                    {
+                        attacker = base.gameObject,
+                        inflictor = base.gameObject,
+                        teamIndex = base.GetTeam(),
+                        position = GetModelTransform().position,
+                        radius = 40f,
+                        damageType = DamageTypeCombo.GenericSpecial,
+                        baseDamage = (this.damageStat * (0f)),
+                        baseForce = 0f,
+                        bonusForce = Vector3.up * 0f,
+                        crit = base.RollCrit(),
+                        procCoefficient = 0f,
+                        attackerFiltering = AttackerFiltering.NeverHitSelf,
+                        falloffModel = BlastAttack.FalloffModel.None
+
+                    };
+                    DamageAPI.AddModdedDamageType(blastAttack, ArmorerMod.Characters.Survivors.Armorer.Content.ArmorerDamageTypes.HealPulse);
+                    blastAttack.Fire();
+                    // This spends the parry buff that PulseEmitter grants.
+                    base.characterBody.SetBuffCount(ArmorerBuffs.parryBuff.buffIndex, 0);
+                    NoParry = base.characterBody.GetBuffCount(ArmorerBuffs.parryBuff);
+                    onHeal?.Invoke(this);
+                }
+
+                
+
+            }
+        }
+        
+        
+
+        
+
+        public override void OnExit()
+        {
+            
+
+            base.OnExit();
+        }
+        
+        public override void FixedUpdate()
+        {
+            // Fire checks isAuthority itself, so on other clients this check does nothing.
+            if (ArmorerStaticValues.healPulseActive == true)
+            {
+                Fire();
+                Console.WriteLine(ArmorerStaticValues.healAmount);
+            }
+            // This reads healPulseActive after Fire may already have cleared it, so on the
+            // authority it is false at that point.
+            if(ArmorerStaticValues.healAmount >= 2f & ArmorerStaticValues.healPulseActive == true)
+            {
+
+                healingAchievement = true;
+            }
+            base.FixedUpdate();
+        }
+        public override InterruptPriority GetMinimumInterruptPriority()
+        {
+            // The priority is given as a raw enum number rather than a named member.
+            return (InterruptPriority)9;
+        }
+    }
+}
