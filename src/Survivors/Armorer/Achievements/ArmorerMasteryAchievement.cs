@@ -11,11 +11,11 @@ namespace ArmorerMod.Survivors.Armorer.Achievements
     public class ArmorerMasteryAchievement : BaseMasteryAchievement
     {
         /// <summary>
-        /// Both tokens are built from the shared prefix, so changing ARMORER_PREFIX changes the
+        /// Both tokens are built from the shared prefix, so changing Armorer_PREFIX changes the
         /// saved achievement and unlockable ids.
         /// </summary>
-        public const string identifier = ArmorerSurvivor.ARMORER_PREFIX + "masteryAchievement";
-        public const string unlockableIdentifier = ArmorerSurvivor.ARMORER_PREFIX + "masteryUnlockable";
+        public const string identifier = ArmorerSurvivor.Armorer_PREFIX + "masteryAchievement";
+        public const string unlockableIdentifier = ArmorerSurvivor.Armorer_PREFIX + "masteryUnlockable";
 
         public override string RequiredCharacterBody => ArmorerSurvivor.instance.bodyName;
         /// <summary>

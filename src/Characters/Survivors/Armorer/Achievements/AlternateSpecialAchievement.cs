@@ -12,8 +12,8 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Achievements
     [RegisterAchievement(identifier, unlockableIdentifier, null, 10, null)]
     public class AlternateSpecialAchievement : BaseAchievement
     {
-        public const string identifier = ArmorerSurvivor.ARMORER_PREFIX + "healingAchievement";
-        public const string unlockableIdentifier = ArmorerSurvivor.ARMORER_PREFIX + "altSpecialUnlockable";
+        public const string identifier = ArmorerSurvivor.Armorer_PREFIX + "healingAchievement";
+        public const string unlockableIdentifier = ArmorerSurvivor.Armorer_PREFIX + "altSpecialUnlockable";
 
         /// <summary>
         /// Compared against the shared healAmount value, not a count of heals.

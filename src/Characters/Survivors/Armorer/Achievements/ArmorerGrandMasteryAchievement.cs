@@ -10,8 +10,8 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Achievements
     [RegisterAchievement(identifier, unlockableIdentifier, null, 10, null)]
     public class ArmorerGrandMasteryAchievement : BaseMasteryAchievement
     {
-        public const string identifier = ArmorerSurvivor.ARMORER_PREFIX + "grandMasteryAchievement";
-        public const string unlockableIdentifier = ArmorerSurvivor.ARMORER_PREFIX + "grandMasteryUnlockable";
+        public const string identifier = ArmorerSurvivor.Armorer_PREFIX + "grandMasteryAchievement";
+        public const string unlockableIdentifier = ArmorerSurvivor.Armorer_PREFIX + "grandMasteryUnlockable";
 
         public override string RequiredCharacterBody => ArmorerSurvivor.instance.bodyName;
         /// <summary>
