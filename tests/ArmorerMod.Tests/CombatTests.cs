@@ -171,6 +171,7 @@ namespace ArmorerMod.Tests
             Hit(armorer, 100f, enemy);
             Assert.Equal(10, armorer.GetBuffCount(ArmorerBuffs.armorBuff));
             Step();
+            Assert.Equal((260f, 2f), (armorer.armor, armorer.attackSpeed));
             Assert.False(armorer.HasBuff(ArmorerBuffs.parryBuff));
         }
 

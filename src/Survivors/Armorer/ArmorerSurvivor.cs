@@ -517,10 +517,6 @@ namespace ArmorerMod.Survivors.Armorer
                     attacker.AddTimedBuff(ArmorerBuffs.armorBuff, 9999999, 10);
 
                 }
-                // This goes into a single static field, so it holds the stack count of whichever
-                // Armorer was hit most recently. The stat hook reads this value rather than each
-                // body's own count.
-                ArmorerStaticValues.Buffstacks = attacker.GetBuffCount(ArmorerBuffs.armorBuff);
                 // Ten percent of fullCombinedHealth: at 170 max health a hit must deal 17 or more
                 // to reach the parry branch.
                 float healthThreshold = ((attacker.healthComponent.fullCombinedHealth) * .1f);
@@ -542,6 +538,10 @@ namespace ArmorerMod.Survivors.Armorer
                         }
                     }
                 }
+                // This goes into a single static field, so it holds the stack count of whichever
+                // Armorer was hit most recently. The stat hook reads this value rather than each
+                // body's own count.
+                ArmorerStaticValues.Buffstacks = attacker.GetBuffCount(ArmorerBuffs.armorBuff);
 
             }
 
