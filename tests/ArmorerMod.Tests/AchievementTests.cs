@@ -1,6 +1,7 @@
 using ArmorerMod.Characters.Survivors.Armorer.Achievements;
 using ArmorerMod.Survivors.Armorer;
 using ArmorerMod.Survivors.Armorer.Achievements;
+using ArmorerMod.Survivors.Armorer.SkillStates;
 using RoR2;
 using UnityEngine;
 using Xunit;
@@ -38,7 +39,9 @@ namespace ArmorerMod.Tests
         public void RepairExpertNeedsAHealPulseWorthTwiceTheHealth()
         {
             Assert.False(HealWith(100f).HasUnlockable(ArmorerUnlockables.altSpecialUnlockableDef));
+            Assert.False(HealPulse.healingAchievement);
             Assert.True(HealWith(200f).HasUnlockable(ArmorerUnlockables.altSpecialUnlockableDef));
+            Assert.True(HealPulse.healingAchievement);
         }
 
         private UserProfile HealWith(float armor)

@@ -27,6 +27,12 @@ namespace ArmorerMod.Tests
             Assert.Equal(24.75f, Lost(enemy), 3);
             Assert.Equal(2, enemy.GetBuffCount(ArmorerBuffs.metalDebuff));
             Assert.Equal((7f * 0.9f, 12f * 0.9f), (enemy.moveSpeed, enemy.damage));
+
+            NetworkServer.active = false;
+            Step(70);
+            Assert.True(armorer.skillLocator.primary.ExecuteIfReady());
+            Step();
+            Assert.Equal(2 * 24.75f, Lost(enemy), 3);
         }
 
         [Fact]
@@ -46,6 +52,7 @@ namespace ArmorerMod.Tests
         public void ScrapThrusterDashesForwardBlastingAlongItsPath()
         {
             CharacterBody beside = SpawnPlain(TeamIndex.Monster, new Vector3(2f, 0f, 10f));
+            int layer = armorer.gameObject.layer;
 
             Assert.True(armorer.skillLocator.utility.ExecuteIfReady());
             Step(70);
@@ -53,6 +60,7 @@ namespace ArmorerMod.Tests
             Assert.True(armorer.transform.position.z > 15f);
             Assert.True(Lost(beside) >= 66f);
             Assert.Equal(0f, Lost(beside) % 66f, 3);
+            Assert.Equal(layer, armorer.gameObject.layer);
         }
 
         [Fact]
@@ -92,11 +100,14 @@ namespace ArmorerMod.Tests
         [Fact]
         public void HitsBuildBulkUpIntoArmorAndAttackSpeed()
         {
+            CharacterBody second = SpawnArmorer();
             Hit(armorer, 5f, enemy);
+            AddStacks(second, ArmorerBuffs.armorBuff, 3);
             Step();
 
             Assert.Equal(1, armorer.GetBuffCount(ArmorerBuffs.armorBuff));
             Assert.Equal((16f, 1.1f), (armorer.armor, armorer.attackSpeed));
+            Assert.Equal((28f, 1.3f), (second.armor, second.attackSpeed));
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ArmorerMod;
 using ArmorerMod.Survivors.Armorer;
+using ArmorerMod.Survivors.Armorer.SkillStates;
 using RoR2;
 using RoR2.ContentManagement;
 using UnityEngine;
@@ -76,6 +77,7 @@ namespace ArmorerMod.Tests
             ArmorerStaticValues.Buffstacks = 0;
             ArmorerStaticValues.healAmount = 0f;
             ArmorerStaticValues.healPulseActive = false;
+            HealPulse.healingAchievement = false;
             NetworkServer.active = true;
         }
     }

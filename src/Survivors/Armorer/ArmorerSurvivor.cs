@@ -539,8 +539,7 @@ namespace ArmorerMod.Survivors.Armorer
                     }
                 }
                 // This goes into a single static field, so it holds the stack count of whichever
-                // Armorer was hit most recently. The stat hook reads this value rather than each
-                // body's own count.
+                // Armorer was hit most recently.
                 ArmorerStaticValues.Buffstacks = attacker.GetBuffCount(ArmorerBuffs.armorBuff);
 
             }
@@ -549,14 +548,13 @@ namespace ArmorerMod.Survivors.Armorer
 
         /// <summary>
         /// Each armorBuff stack adds 6 armor and 0.1 to baseAttackSpeedAdd. At the 10-stack cap
-        /// that is +60 armor and +1.0. The count comes from the static value, not from sender's own
-        /// buffs.
+        /// that is +60 armor and +1.0. The count is sender's own.
         /// </summary>
         public void RecalculateStatsAPI_GetStatCoefficients(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args)
         {
             if (sender.HasBuff(ArmorerBuffs.armorBuff))
             {
-                buffstacks = ArmorerStaticValues.Buffstacks;
+                buffstacks = sender.GetBuffCount(ArmorerBuffs.armorBuff);
                 float numArmor = (float)buffstacks;
                 args.armorAdd += (6 * buffstacks);
 

@@ -136,14 +136,14 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         }
        
         /// <summary>
-        /// Hit callback that spawns a server-side radius 5 blast at each hit point, then hands off
+        /// Hit callback that spawns a radius 5 blast at each hit point, then hands off
         /// to the default hit handling so the bullet still deals its own damage.
         /// </summary>
         private bool MetalBurst(BulletAttack bulletAttack, ref BulletAttack.BulletHit hitInfo)
         {
-            // BlastAttack is created only on the server. Clients skip it so the burst is not
-            // applied twice.
-            if (NetworkServer.active)
+            // BlastAttack is created only on the authority, where the bullet was fired, so the
+            // burst is not applied twice.
+            if (base.isAuthority)
             {
                 Vector3 position = hitInfo.point;
                 BlastAttack blastAttack = new BlastAttack

@@ -108,18 +108,17 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         
         public override void FixedUpdate()
         {
+            // This reads healPulseActive before Fire clears it.
+            if(ArmorerStaticValues.healAmount >= 2f & ArmorerStaticValues.healPulseActive == true)
+            {
+
+                healingAchievement = true;
+            }
             // Fire checks isAuthority itself, so on other clients this check does nothing.
             if (ArmorerStaticValues.healPulseActive == true)
             {
                 Fire();
                 Console.WriteLine(ArmorerStaticValues.healAmount);
-            }
-            // This reads healPulseActive after Fire may already have cleared it, so on the
-            // authority it is false at that point.
-            if(ArmorerStaticValues.healAmount >= 2f & ArmorerStaticValues.healPulseActive == true)
-            {
-
-                healingAchievement = true;
             }
             base.FixedUpdate();
         }

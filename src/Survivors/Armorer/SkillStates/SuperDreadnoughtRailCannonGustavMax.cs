@@ -138,13 +138,17 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                         bulletAttack.Fire();
                         CannonMaterial -= 2;
                         LaserCount = 0f;
+                        bulletAttack.procCoefficient = procCoefficient * this.LaserCount;
                     }
 
                     bulletAttack.Fire();
-                    // Stacks are cleared on the local body. On a client this depends on the buff
-                    // change syncing.
-                    base.characterBody.SetBuffCount(ArmorerBuffs.armorBuff.buffIndex, 0);
                     LaserCount = 1f;
+                }
+                // Stacks are cleared on the server, where this state fires too, because buffs are
+                // server-authoritative; the change syncs to the clients.
+                if (NetworkServer.active)
+                {
+                    base.characterBody.SetBuffCount(ArmorerBuffs.armorBuff.buffIndex, 0);
                 }
             }
         }

@@ -49,6 +49,7 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         {
             base.OnEnter();
             this.animator = base.GetModelAnimator();
+            originalLayer = base.gameObject.layer;
 
             Util.PlaySound("Play_ArmorerThrusterSFX", base.gameObject);
 
@@ -118,7 +119,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
             // Moving to the team's fake layer each tick lets the body pass through other
             // characters for the dash; RebuildCollidableLayers is needed for the motor to pick up
             // the change.
-            originalLayer = base.gameObject.layer;
             base.gameObject.layer = LayerIndex.GetAppropriateFakeLayerForTeam(this.teamComponent.teamIndex).intVal;
 
             characterMotor.Motor.RebuildCollidableLayers();
@@ -221,6 +221,8 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
             }
             base.OnExit();
 
+            base.gameObject.layer = originalLayer;
+            base.characterMotor.Motor.RebuildCollidableLayers();
             base.characterMotor.disableAirControlUntilCollision = false;
         }
 
