@@ -182,6 +182,3 @@ namespace RoR2
         public static uint PlaySound(string soundString, GameObject gameObject) => 0u;
     }
 }
-
-namespace RoR2.Projectile { internal class Unused { } }
-namespace RoR2.HudOverlay { internal class Unused { } }

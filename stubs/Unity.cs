@@ -226,7 +226,6 @@ namespace UnityEngine
     public class Mesh : Object { }
     public class Renderer : Component { }
     public class Animator : Behaviour { }
-    public class ParticleSystem : Component { public struct PlaybackState { } }
 
     /// <summary>Stand-in for an asset bundle: the file lists, one a line, the names of the blank
     /// assets it holds. A name it does not hold loads as null.</summary>

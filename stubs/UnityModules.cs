@@ -1,6 +1,5 @@
 // Stand-in for the Unity modules and packages the mod imports besides the core: networking
-// (single player: this machine is the server), Addressables (blank named assets), and the
-// namespaces that the mod imports but calls nothing from.
+// (single player: this machine is the server) and Addressables (blank named assets).
 using System;
 
 namespace UnityEngine.Networking
@@ -36,9 +35,3 @@ namespace UnityEngine.AddressableAssets
         public T WaitForCompletion() => result;
     }
 }
-
-namespace UnityEngine.UI { public class GridLayoutGroup { } }
-namespace UnityEngine.UIElements.Collections { internal class Unused { } }
-namespace UnityEngine.VFX { internal class Unused { } }
-namespace Unity { internal class Unused { } }
-namespace Rewired { internal class Unused { } }

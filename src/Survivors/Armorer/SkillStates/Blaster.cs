@@ -1,12 +1,9 @@
 using EntityStates;
 using R2API;
-using Rewired;
 using RoR2;
-using RoR2.Projectile;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;
-using static UnityEngine.ParticleSystem.PlaybackState;
 
 
 namespace ArmorerMod.Survivors.Armorer.SkillStates

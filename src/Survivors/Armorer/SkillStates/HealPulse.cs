@@ -4,8 +4,6 @@ using R2API;
 using RoR2;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.UIElements.Collections;
-using static UnityEngine.UI.GridLayoutGroup;
 
 namespace ArmorerMod.Survivors.Armorer.SkillStates
 {

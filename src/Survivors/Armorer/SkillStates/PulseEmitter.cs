@@ -3,9 +3,6 @@ using R2API;
 using RoR2;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.UIElements.Collections;
-using static UnityEngine.UI.GridLayoutGroup;
-using Unity;
 using UnityEngine.Networking;
 
 namespace ArmorerMod.Survivors.Armorer.SkillStates

@@ -1,14 +1,10 @@
 using ArmorerMod.Survivors.Armorer;
 using EntityStates;
 using R2API;
-using Rewired;
 using RoR2;
-using RoR2.Projectile;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;
-using static UnityEngine.ParticleSystem.PlaybackState;
-using UnityEngine.VFX; 
 
 
 namespace ArmorerMod.Survivors.Armorer.SkillStates

@@ -7,7 +7,6 @@ using UnityEngine.Networking;
 
 using System.Runtime.CompilerServices;
 using static R2API.DamageAPI;
-using RoR2.HudOverlay;
 
 
 namespace ArmorerMod.Characters.Survivors.Armorer.Content
