@@ -501,7 +501,6 @@ namespace ArmorerMod.Survivors.Armorer
             // to the Armorer being hit. The name check and the buffs below all apply to that
             // victim.
             CharacterBody attacker = damageReport.victimBody;
-            float range = 400f;
             // The check runs only on the server. The literal equals Armorer_PREFIX + "NAME", so it
             // has to change if the prefix does.
             if (NetworkServer.active && attacker.baseNameToken == "Zendaza_Armorer_NAME")
@@ -555,10 +554,9 @@ namespace ArmorerMod.Survivors.Armorer
             if (sender.HasBuff(ArmorerBuffs.armorBuff))
             {
                 buffstacks = sender.GetBuffCount(ArmorerBuffs.armorBuff);
-                float numArmor = (float)buffstacks;
                 args.armorAdd += (6 * buffstacks);
 
-                args.baseAttackSpeedAdd += numArmor / 10;
+                args.baseAttackSpeedAdd += buffstacks / 10f;
             }
         }
 
@@ -572,12 +570,9 @@ namespace ArmorerMod.Survivors.Armorer
             if (self.HasBuff(ArmorerBuffs.metalDebuff))
             {
                 metalCount = self.GetBuffCount(ArmorerBuffs.metalDebuff);
-                float numMetal = (float)metalCount;
-                // With the negation on the next line, the multiplier is 1 - stacks/20. One stack
-                // gives 0.95 and five give 0.75. At 20 stacks it would reach 0 and go negative
-                // beyond that.
-                float currentMetal = ((numMetal/20)-1);
-                float adjustedMetal = currentMetal / -1;
+                // The multiplier is 1 - stacks/20. One stack gives 0.95 and five give 0.75. At 20
+                // stacks it would reach 0 and go negative beyond that.
+                float adjustedMetal = 1 - metalCount / 20;
 
                 
 

@@ -94,7 +94,7 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                     BulletAttack bulletAttack = new BulletAttack
                     {
                        
-                        bulletCount = (uint)1f,
+                        bulletCount = 1,
                         aimVector = aimRay.direction,
                         origin = aimRay.origin,
                         damage = damageCoefficient * this.damageStat* 1f/2f,

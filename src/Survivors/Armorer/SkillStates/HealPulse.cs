@@ -17,7 +17,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         public TeamFilter teamFilter;
         
         private GameObject meditateEffect = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC2/Seeker/SeekerMeditateExplosion.prefab").WaitForCompletion();
-        private float NoParry;
         public static bool healingAchievement = false;
 
         /// <summary>
@@ -29,18 +28,15 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
 
         public override void OnEnter()
         {
-            // This local is never used; the pulse radius that takes effect is the 40 set below.
-            float radiusHeal = 400f;
-
              this.teamFilter = base.characterBody.GetComponent<TeamFilter>();
             ChildLocator component = GetModelChildLocator();
-            if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+            if (component != null)
             {
                 GameObject gameObject1 = component.FindChildGameObject("LeftFlame");
                 GameObject gameObject2 = component.FindChildGameObject("RightFlame");
                 // Only the left flame is null-checked, so the right flame child must exist
                 // whenever the left one does.
-                if ((UnityEngine.Object)gameObject1 != (UnityEngine.Object)null)
+                if (gameObject1 != null)
                 {
                     gameObject1.SetActive(false);
                     gameObject2.SetActive(false);
@@ -84,7 +80,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                     blastAttack.Fire();
                     // This spends the parry buff that PulseEmitter grants.
                     base.characterBody.SetBuffCount(ArmorerBuffs.parryBuff.buffIndex, 0);
-                    NoParry = base.characterBody.GetBuffCount(ArmorerBuffs.parryBuff);
                     onHeal?.Invoke(this);
                 }
 

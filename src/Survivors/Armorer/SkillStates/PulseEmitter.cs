@@ -24,7 +24,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         /// follows right away.
         /// </summary>
         private float fireTime;
-        private float HasParry;
 
         private EffectIndex effectIndex = EffectCatalog.FindEffectIndexFromPrefab(explosionEffect);
         public static GameObject explosionEffect = Addressables.LoadAssetAsync<GameObject>("RoR2/Base/Commando/OmniExplosionVFXCommandoGrenade.prefab").WaitForCompletion();
@@ -38,7 +37,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                 // The buff is timed at 5s with a max of 1 stack. It is given only on the server,
                 // because buffs are server-authoritative.
                 base.characterBody.AddTimedBuff(ArmorerBuffs.parryBuff, 5f, 1);
-                HasParry = base.characterBody.GetBuffCount(ArmorerBuffs.parryBuff);
                 ArmorerStaticValues.Buffstacks = GetBuffCount(ArmorerBuffs.armorBuff);
                 
 

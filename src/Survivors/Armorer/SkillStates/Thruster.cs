@@ -73,12 +73,6 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                 this.forwardDirection = (base.inputBank.moveVector == Vector3.zero ? base.characterDirection.forward : base.inputBank.moveVector).normalized;
             }
 
-            Vector3 rhs = base.characterDirection ? base.characterDirection.forward : this.forwardDirection;
-            Vector3 rhs2 = Vector3.Cross(Vector3.up, rhs);
-
-            float num = Vector3.Dot(this.forwardDirection, rhs);
-            float num2 = Vector3.Dot(this.forwardDirection, rhs2);
-
             this.RecalculateRollSpeed();
 
             if (base.characterMotor && base.characterDirection)

@@ -64,12 +64,6 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Content
             // server.
             if (!NetworkServer.active) return;
             orig(self, damageReport);
-
-            DamageInfo damageInfo = damageReport.damageInfo;
-            GameObject inflictor = damageInfo.inflictor;
-            CharacterBody attackerBody = damageReport.attackerBody;
-
-            
         }
 
 
@@ -82,11 +76,8 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Content
             if (!damageReport.attackerBody || !damageReport.victimBody) return;
 
             HealthComponent victim = damageReport.victim;
-            GameObject inflictor = damageInfo.inflictor;
             CharacterBody victimBody = damageReport.victimBody;
-            EntityStateMachine victimSM = victimBody.GetComponent<EntityStateMachine>();
             CharacterBody attackerBody = damageReport.attackerBody;
-            GameObject attackerObj = damageReport.attacker.gameObject;
             HealthComponent attacker = damageInfo.attacker.GetComponent<HealthComponent>();
 
             if (NetworkServer.active)
