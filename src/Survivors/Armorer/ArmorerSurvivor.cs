@@ -210,7 +210,7 @@ namespace ArmorerMod.Survivors.Armorer
             AddPassiveSkill();
             AddPrimarySkills();
             AddSecondarySkills();
-            AddUtiitySkills();
+            AddUtilitySkills();
             AddSpecialSkills();
 
             // This is added after ClearEntityStateMachines has already run, so it survives.
@@ -299,7 +299,7 @@ namespace ArmorerMod.Survivors.Armorer
             Skills.AddSecondarySkills(bodyPrefab, secondarySkillDef1);
         }
 
-        private void AddUtiitySkills()
+        private void AddUtilitySkills()
         {
             GenericSkill utility1 = Skills.CreateGenericSkillWithSkillFamily(bodyPrefab, SkillSlot.Utility, false);
             var utilitySkillDef1 = Skills.CreateSkillDef(new SkillDefInfo
@@ -497,49 +497,47 @@ namespace ArmorerMod.Survivors.Armorer
 
         public static void GlobalEventManager_onServerDamageDealt(DamageReport damageReport)
         {
-            // This is the body that took the damage, not the one dealing it, so the passive reacts
-            // to the Armorer being hit. The name check and the buffs below all apply to that
-            // victim.
-            CharacterBody attacker = damageReport.victimBody;
+            // The passive reacts to the Armorer being hit, so the name check and the buffs below
+            // all apply to the body that took the damage.
+            CharacterBody victimBody = damageReport.victimBody;
             // The check runs only on the server. The literal equals Armorer_PREFIX + "NAME", so it
             // has to change if the prefix does.
-            if (NetworkServer.active && attacker.baseNameToken == "Zendaza_Armorer_NAME")
+            if (NetworkServer.active && victimBody.baseNameToken == "Zendaza_Armorer_NAME")
             {
                 // One percent of fullCombinedHealth: at 170 max health and no shield, any hit of
                 // 1.7 or more grants a stack.
-                float damageThreshold = ((attacker.healthComponent.fullCombinedHealth) * .01f);
+                float damageThreshold = ((victimBody.healthComponent.fullCombinedHealth) * .01f);
                 
                 if (damageReport.damageDealt >= damageThreshold)
                 {
                     // The huge duration keeps the stack for the rest of the run in practice. The
                     // last argument caps this call at 10 stacks.
-                    attacker.AddTimedBuff(ArmorerBuffs.armorBuff, 9999999, 10);
+                    victimBody.AddTimedBuff(ArmorerBuffs.armorBuff, 9999999, 10);
 
                 }
                 // Ten percent of fullCombinedHealth: at 170 max health a hit must deal 17 or more
                 // to reach the parry branch.
-                float healthThreshold = ((attacker.healthComponent.fullCombinedHealth) * .1f);
+                float healthThreshold = ((victimBody.healthComponent.fullCombinedHealth) * .1f);
 
                 if (damageReport.damageDealt >= healthThreshold)
                 {
-                    if (attacker.HasBuff(ArmorerBuffs.parryBuff))
+                    if (victimBody.HasBuff(ArmorerBuffs.parryBuff))
                     {
                         // Armor is scaled down by 100 for HealPulse to read, so 70 armor gives
                         // 0.7. The flag is static and is shared by every body running HealPulse.
-                        ArmorerStaticValues.healAmount = attacker.armor / 100;
+                        ArmorerStaticValues.healAmount = victimBody.armor / 100;
                         ArmorerStaticValues.healPulseActive = true;
-                        int i;
                         // Ten calls, each capped at 10 stacks, fill armorBuff to its cap in one
                         // hit, whatever the count was before.
-                        for (i = 0; i < 10; i++)
+                        for (int i = 0; i < 10; i++)
                         {
-                            attacker.AddTimedBuff(ArmorerBuffs.armorBuff, 100000000, 10);
+                            victimBody.AddTimedBuff(ArmorerBuffs.armorBuff, 100000000, 10);
                         }
                     }
                 }
                 // This goes into a single static field, so it holds the stack count of whichever
                 // Armorer was hit most recently.
-                ArmorerStaticValues.Buffstacks = attacker.GetBuffCount(ArmorerBuffs.armorBuff);
+                ArmorerStaticValues.Buffstacks = victimBody.GetBuffCount(ArmorerBuffs.armorBuff);
 
             }
 

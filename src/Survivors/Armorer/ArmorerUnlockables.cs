@@ -26,16 +26,16 @@ namespace ArmorerMod.Survivors.Armorer
         /// </summary>
         public static void Init()
         {
-            masterySkinUnlockableDef = Content.CreateAndAddUnlockbleDef("Zendaza_Armorer_masteryUnlockable",
+            masterySkinUnlockableDef = Content.CreateAndAddUnlockableDef("Zendaza_Armorer_masteryUnlockable",
                 Modules.Tokens.GetAchievementNameToken("Zendaza_Armorer_masteryAchievement"),
                 CharacterBase<ArmorerSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texMasteryAchievement"));
 
-            grandMasterySkinUnlockableDef = Content.CreateAndAddUnlockbleDef("Zendaza_Armorer_grandMasteryUnlockable",
+            grandMasterySkinUnlockableDef = Content.CreateAndAddUnlockableDef("Zendaza_Armorer_grandMasteryUnlockable",
                 Modules.Tokens.GetAchievementNameToken("Zendaza_Armorer_grandMasteryAchievement"),
                 CharacterBase<ArmorerSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texGrandMasterySkin"));
 
             // The alternate special is tied to the healing achievement, not a mastery one.
-            altSpecialUnlockableDef = Content.CreateAndAddUnlockbleDef("Zendaza_Armorer_altSpecialUnlockable",
+            altSpecialUnlockableDef = Content.CreateAndAddUnlockableDef("Zendaza_Armorer_altSpecialUnlockable",
                 Modules.Tokens.GetAchievementNameToken("Zendaza_Armorer_healingAchievement"),
                 CharacterBase<ArmorerSurvivor>.instance.assetBundle.LoadAsset<Sprite>("MachineVirusIcon"));
 

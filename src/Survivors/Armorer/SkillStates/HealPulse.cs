@@ -29,17 +29,17 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
         public override void OnEnter()
         {
              this.teamFilter = base.characterBody.GetComponent<TeamFilter>();
-            ChildLocator component = GetModelChildLocator();
-            if (component != null)
+            ChildLocator childLocator = GetModelChildLocator();
+            if (childLocator != null)
             {
-                GameObject gameObject1 = component.FindChildGameObject("LeftFlame");
-                GameObject gameObject2 = component.FindChildGameObject("RightFlame");
+                GameObject leftjet = childLocator.FindChildGameObject("LeftFlame");
+                GameObject rightjet = childLocator.FindChildGameObject("RightFlame");
                 // Only the left flame is null-checked, so the right flame child must exist
                 // whenever the left one does.
-                if (gameObject1 != null)
+                if (leftjet != null)
                 {
-                    gameObject1.SetActive(false);
-                    gameObject2.SetActive(false);
+                    leftjet.SetActive(false);
+                    rightjet.SetActive(false);
                 }
 
             }

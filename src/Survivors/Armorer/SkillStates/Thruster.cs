@@ -83,10 +83,10 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                 base.characterMotor.velocity = this.forwardDirection * this.rollSpeed;
             }
 
-            Vector3 b = base.characterMotor ? base.characterMotor.velocity : Vector3.zero;
+            Vector3 velocity = base.characterMotor ? base.characterMotor.velocity : Vector3.zero;
             // Seeding previousPosition one velocity step behind gives FixedUpdate a non-zero
             // travel vector on its first tick.
-            this.previousPosition = base.transform.position - b;
+            this.previousPosition = base.transform.position - velocity;
 
             base.PlayAnimation("FullBody, Override", "Roll", "Roll.playbackRate", duration, 0.0f);
             Util.PlaySound(Thruster.dodgeSoundString, base.gameObject);
@@ -172,17 +172,17 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
             if (base.cameraTargetParams) base.cameraTargetParams.fovOverride = Mathf.Lerp(Thruster.dodgeFOV, 60f, base.fixedAge / Thruster.duration);
 
             // Continuously updates position
-            Vector3 vector = (base.transform.position - this.previousPosition).normalized;
-            if (base.characterMotor && base.characterDirection && vector != Vector3.zero)
+            Vector3 travelDirection = (base.transform.position - this.previousPosition).normalized;
+            if (base.characterMotor && base.characterDirection && travelDirection != Vector3.zero)
             {
-                Vector3 vector2 = vector * this.rollSpeed;
+                Vector3 velocity = travelDirection * this.rollSpeed;
                 // Only the forward component of actual travel is kept and clamped at zero, so
                 // hitting a wall slows the dash instead of pushing it sideways or backwards.
-                float num = Mathf.Max(Vector3.Dot(vector2, this.forwardDirection), 0f);
-                vector2 = this.forwardDirection * num;
-                vector2.y = 0f;
+                float forwardSpeed = Mathf.Max(Vector3.Dot(velocity, this.forwardDirection), 0f);
+                velocity = this.forwardDirection * forwardSpeed;
+                velocity.y = 0f;
 
-                base.characterMotor.velocity = vector2;
+                base.characterMotor.velocity = velocity;
             }
 
             previousPosition = base.transform.position;
