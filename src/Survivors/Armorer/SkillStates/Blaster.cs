@@ -14,7 +14,7 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
     /// </summary>
     public class Blaster : BaseSkillState
     {
-        public static float damageCoefficient = 3f;
+        public static float damageCoefficient = ArmorerStaticValues.blasterDamageCoefficient;
 
         public static float procCoefficient = 1f;
         public static float baseDuration = 1f;

@@ -98,7 +98,7 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
                     position = GetModelTransform().position,
                     radius = 20f,
                     damageType = DamageTypeCombo.GenericSpecial,
-                    baseDamage = (this.damageStat * (3f)),
+                    baseDamage = this.damageStat * ArmorerStaticValues.pulseDamageCoefficient,
                     baseForce = 6000f,
                     bonusForce = Vector3.up * 300f,
                     crit = base.RollCrit(),

@@ -15,7 +15,7 @@ namespace ArmorerMod.Survivors.Armorer.SkillStates
     /// </summary>
     public class SuperDreadnoughtRailCannonGustavMax : BaseSkillState
     {
-        public static float damageCoefficient = 5f;
+        public static float damageCoefficient = ArmorerStaticValues.laserDamageCoefficient;
 
         public static float procCoefficient = 1.5f;
         public static float baseDuration = 0.6f;

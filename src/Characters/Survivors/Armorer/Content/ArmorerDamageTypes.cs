@@ -96,7 +96,7 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Content
                     {
                         // Up to 5 stacks, each lasting 15 seconds; further hits refresh rather
                         // than exceed the cap.
-                        damageReport.victimBody.AddTimedBuff(ArmorerBuffs.metalDebuff, 15f, 5);
+                        damageReport.victimBody.AddTimedBuff(ArmorerBuffs.metalDebuff, ArmorerStaticValues.metalDebuffDuration, 5);
                     }
                 }
                 if (DamageAPI.HasModdedDamageType(damageInfo, ArmorUp))
@@ -157,7 +157,7 @@ namespace ArmorerMod.Characters.Survivors.Armorer.Content
 
                              // One fresh metal stack is left after the drain so the target stays
                              // marked for the next hit.
-                             victimBody.AddTimedBuff(ArmorerBuffs.metalDebuff, 15f);
+                             victimBody.AddTimedBuff(ArmorerBuffs.metalDebuff, ArmorerStaticValues.metalDebuffDuration);
 
 
                         }
